@@ -71,6 +71,8 @@ public static class Program {
 				case "show":
 					Show(Find(rest));
 					break;
+				case "":
+					break;
 				default:
 					if(contacts.ContainsKey(words[0])){
 						Contact(contacts[words[0]], Find(pair[0].Trim()), Find(pair[1].Trim()));
