@@ -63,15 +63,14 @@ public static class Level {
 		Add<BoxCollider2D>("guitar_leg", body, -1f, -5f);
 		Add<BoxCollider2D>("guitar_leg (1)", body, 1f, -5f);
 
-		Transform amps = Make("Amps", null, 0f, 0f);
-		amps.gameObject.AddComponent<Amp>();
+		Transform amps = Add<Amp>("Amps", null, 0f, 0f).transform;
 		for(int i = 0; i < 2; i++){
 			Transform jack = Make("Jack", Add<BoxCollider2D>("Amp " + (i + 1), amps, 90f * i - 50f, -25f).transform, 0f, 5f);
 			Add<SpriteRenderer>("Jack Highlight", jack, 0f, 0f).gameObject.tag = "AmpHighlight";
 		}
 
 		// The cable, its plug in the first amp's jack.
-		Rope2D rope = Make("Cable", null, 0f, 0f).gameObject.AddComponent<Rope2D>();
+		Rope2D rope = Add<Rope2D>("Cable", null, 0f, 0f);
 		rope.attachedObject = guitar;
 		rope.useSpringToGrab = true;
 		Transform plug = Make("Start", rope.transform, -49f, -20f);
@@ -91,8 +90,7 @@ public static class Level {
 		energyBar.enabled = false;
 		energyBar.gameObject.AddComponent<EnergyBar>();
 		Add<Image>("Bar", energyBar.transform, 0f, 0f).enabled = false;
-		Transform menu = Make("Menu", null, 0f, 0f);
-		menu.gameObject.AddComponent<Menu>();
+		Transform menu = Add<Menu>("Menu", null, 0f, 0f).transform;
 		Add<Image>("Title", menu, 0f, 0f);
 		Add<Image>("Credits", menu, 0f, 0f);
 		Image startGame = Add<Image>("Start Game", menu, 0f, 0f);
@@ -117,7 +115,7 @@ public static class Level {
 		buttons[logic.tryAgainButton.gameObject] = logic.restartGameComplete;
 
 		// The sound wall and the fuse box that breaks it.
-		Soundwall wall = Make("Soundwaves", null, 150f, 0f).gameObject.AddComponent<Soundwall>();
+		Soundwall wall = Add<Soundwall>("Soundwaves", null, 150f, 0f);
 		wall.NoiseSound = Add<AudioSource>("Noise Sound", wall.transform, 0f, 0f);
 		wall.NoiseSound.Play();
 		wall.destroyFuseBox = Add<AudioSource>("Fuse Box Sound", wall.transform, 0f, 0f);
@@ -131,16 +129,14 @@ public static class Level {
 			Add<BoxCollider2D>("Next Section " + i, null, 140f * i - 70f, 0f).gameObject.AddComponent<TriggerNextSection>();
 		}
 
-		Transform parallax = Make("Parallax", null, 0f, 0f);
-		parallax.gameObject.AddComponent<Parallax>();
+		Transform parallax = Add<Parallax>("Parallax", null, 0f, 0f).transform;
 		Add<SpriteRenderer>("Background Back", parallax, 0f, 0f);
 		Add<SpriteRenderer>("Background Middle", parallax, 0f, 0f);
-		Transform crowd = Make("Crowd", null, 0f, -38f);
-		crowd.gameObject.AddComponent<Crowd>();
+		Transform crowd = Add<Crowd>("Crowd", null, 0f, -38f).transform;
 		for(int i = 1; i <= 3; i++){
 			Add<SpriteRenderer>("Row " + i, crowd, 0f, -2f * i);
 		}
-		Make("Game Input", null, 0f, 0f).gameObject.AddComponent<GameInput>();
+		Add<GameInput>("Game Input", null, 0f, 0f);
 
 		// The cable's segments, made as the editor made them before the scene was saved.
 		Application.isPlaying = false;

@@ -46,8 +46,7 @@ namespace UnityEngine {
 			if(Application.isPlaying){
 				iTween.Step();
 				foreach(var routine in routines.ToList()){
-					// A little slack, as frame times summed up in floats fall short of the wait.
-					if(routine.resume <= time + 0.001f){
+					if(Reached(time, routine.resume)){
 						routines.Remove(routine);
 						Run(routine.owner, routine.steps);
 					}
@@ -85,6 +84,11 @@ namespace UnityEngine {
 				Debug.Log(e.InnerException);
 				return null;
 			}
+		}
+
+		// Whether a time has come, with a little slack, as frame times summed up in floats fall short.
+		internal static bool Reached(float now, float due){
+			return now + 0.001f >= due;
 		}
 
 		internal static void Run(MonoBehaviour owner, IEnumerator steps){

@@ -104,8 +104,7 @@ public class iTween {
 				continue;
 			}
 			tween.elapsed += Time.deltaTime;
-			// A little slack, as frame times summed up in floats fall short of the length.
-			float done = tween.elapsed + 0.001f >= tween.time ? 1f : tween.elapsed / tween.time;
+			float done = Engine.Reached(tween.elapsed, tween.time) ? 1f : tween.elapsed / tween.time;
 			float at = tween.back ? 1f - done : done;
 			tween.apply(at == 1f ? 1f : Ease(tween.ease, at));
 			if(done < 1f){
