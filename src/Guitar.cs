@@ -105,12 +105,13 @@ public class Guitar : MonoBehaviour {
 				GetComponent<Rigidbody2D>().AddForce(Vector2.up*jumpUpForce, ForceMode2D.Impulse);
 			}
 			// Angle is 0–360; for 0–180 the torque turns it clockwise, otherwise
-			// counter-clockwise, e.g. 90 gives -0.5×standUpTorque.
+			// counter-clockwise, both in step with the tilt, e.g. 90 gives -0.5×standUpTorque
+			// and 350 gives 10/180×standUpTorque.
 			if(angle>0 && angle<180){
 				float torque = -1*(angle/180f)*standUpTorque;
 				GetComponent<Rigidbody2D>().AddTorque(torque, ForceMode2D.Force);
 			}else{
-				float torque = (angle/360f)*standUpTorque;
+				float torque = ((360f-angle)%360f/180f)*standUpTorque;
 				GetComponent<Rigidbody2D>().AddTorque(torque, ForceMode2D.Force);
 			}
 		}
@@ -195,8 +196,8 @@ public class Guitar : MonoBehaviour {
 	plugIn(){
 		isPluggedIn = true;
 		iTween.StopByName(decreasePower);
-		// Increase runs at powerDecreaseSpeed up to a fixed 100, not startPower.
-		iTween.ValueTo(gameObject, iTween.Hash("name",increasePower, "from",power, "to",100f, "speed",powerDecreaseSpeed,
+		// Increase runs at powerIncreaseSpeed up to a fixed 100, not startPower.
+		iTween.ValueTo(gameObject, iTween.Hash("name",increasePower, "from",power, "to",100f, "speed",powerIncreaseSpeed,
 		                                       "onupdate","setPowerLeft"));
 		GetComponent<Animator>().speed = 1f;
 		amps.stopHighlights();
@@ -225,8 +226,8 @@ public class Guitar : MonoBehaviour {
 		jumpedUp = false;
 		isPluggedIn = false;
 		iTween.StopByName(increasePower);
-		// Power drains toward 0 at powerIncreaseSpeed; each update goes to setPowerLeft.
-		iTween.ValueTo(gameObject, iTween.Hash("name",decreasePower, "from",power, "to",0f, "speed",powerIncreaseSpeed,
+		// Power drains toward 0 at powerDecreaseSpeed; each update goes to setPowerLeft.
+		iTween.ValueTo(gameObject, iTween.Hash("name",decreasePower, "from",power, "to",0f, "speed",powerDecreaseSpeed,
 		                                       "onupdate","setPowerLeft"));
 		amps.highlightAmpJacks();
 		plugOutSound.Play();

@@ -65,7 +65,7 @@ public class GameTests {
 
 	[Fact]
 	public void PressingThePlugUnplugsTheGuitar(){
-		Play("press Start", "wait 1.5");
+		Play("press Start", "wait 15");
 		Assert.False(Get<Guitar>("Guitar").pluggedIn());
 		Assert.Equal(0.25, Get("Bar").transform.localScale.x, 3);
 		Assert.Equal(0.25, Get<Animator>("Guitar").speed, 3);
@@ -93,7 +93,7 @@ public class GameTests {
 	public void ReleasingThePlugOverAnAmpPlugsTheGuitarIn(){
 		Guitar guitar = Get<Guitar>("Guitar");
 		Rigidbody2D body = Get<Rigidbody2D>("Guitar");
-		Play("press Start", "mouse 1500 300", "wait 1.5", "stay Start, Amp 2", "release");
+		Play("press Start", "mouse 1500 300", "wait 15", "stay Start, Amp 2", "release");
 		Assert.True(guitar.pluggedIn());
 		Assert.Same(Get<DragPlug>("Start").pluggedIn, Get<SpriteRenderer>("Start").sprite);
 		Assert.True(Get<SpriteRenderer>("Guitar Face").enabled);
@@ -102,9 +102,9 @@ public class GameTests {
 		float rise = body.velocity.y + guitar.jumpUpForce / body.mass;
 		Play("wait 0.02");
 		Assert.Equal(rise, body.velocity.y, 3);
-		Play("wait 1");
+		Play("wait 1.2");
 		Near(Get("Amp 2").transform.Find("Jack").position + new Vector3(1f, 0f, 0f), At("Start"));
-		Assert.InRange(Get("Bar").transform.localScale.x, 0.26f, 0.5f);
+		Assert.InRange(Get("Bar").transform.localScale.x, 0.8f, 0.9f);
 		Assert.All(Engine.objects.Where(o => o.tag == "AmpHighlight"), o => Assert.Equal(0.2, o.transform.localScale.x, 3));
 
 		Play("press Start", "mouse 100 100", "wait 0.1", "exit Start, Amp 2", "release");
@@ -115,12 +115,18 @@ public class GameTests {
 	[Fact]
 	public void WalkingScalesWithPowerAndStandingUpNeedsThePlug(){
 		Rigidbody2D body = Get<Rigidbody2D>("Guitar");
+		float spin = body.angularVelocity;
+		Play("wait 0.02");
+		Assert.Equal(spin, body.angularVelocity);
 		Get("Guitar").transform.eulerAngles = new Vector3(0f, 0f, 90f);
 		Vector2 velocity = body.velocity;
-		float spin = body.angularVelocity;
 		Play("wait 0.02");
 		Assert.Equal(velocity.x + 20f, body.velocity.x, 3);
 		Assert.Equal(spin - 0.01f, body.angularVelocity, 5);
+		Get("Guitar").transform.eulerAngles = new Vector3(0f, 0f, 350f);
+		spin = body.angularVelocity;
+		Play("wait 0.02");
+		Assert.Equal(spin + 0.02f / 18f, body.angularVelocity, 5);
 
 		Play("press Start", "wait 1");
 		float power = Get("Bar").transform.localScale.x;
@@ -135,7 +141,7 @@ public class GameTests {
 	public void HealthDrainsAndHitsUntilTheGameIsOver(){
 		Guitar guitar = Get<Guitar>("Guitar");
 		ParticleSystem particles = Get<ParticleSystem>("Damage Particles");
-		Play("press Start", "release", "wait 2.1");
+		Play("press Start", "release", "wait 20.1");
 		int emitted = particles.emitted;
 		Play("wait 3");
 		Assert.InRange(particles.emitted, emitted + 8, 1000);
