@@ -35,13 +35,13 @@ public class Parallax : MonoBehaviour {
 	void Update () {
 		Vector3 cameraMove = cam.transform.position-cameraStartPosition;
 
-		Vector3 bgMove = backgroundMiddleStartPosition;
+		Vector3 middlePosition = backgroundMiddleStartPosition;
 		// E.g. camera moved 10 with factor 0.1 shifts the middle layer 1 and the back layer 2.
-		bgMove += (cameraMove*parallaxFactor);
-		backgroundMiddle.transform.position = bgMove;
+		middlePosition += (cameraMove*parallaxFactor);
+		backgroundMiddle.transform.position = middlePosition;
 
-		Vector3 bgMove2 = backgroundBackStartPosition;
-		bgMove2 += (cameraMove*parallaxFactor*2);
-		backgroundBack.transform.position = bgMove2;
+		Vector3 backPosition = backgroundBackStartPosition;
+		backPosition += (cameraMove*parallaxFactor*2);
+		backgroundBack.transform.position = backPosition;
 	}
 }
