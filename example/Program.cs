@@ -108,7 +108,7 @@ public static class Program {
 	}
 
 	private static void Deliver(string message, GameObject to, Collider2D other){
-		object value = message.StartsWith("OnCollision") ? (object)new Collision2D { collider = other } : other;
+		object value = message.StartsWith("OnCollision") ? new Collision2D { collider = other } : other;
 		to.SendMessage(message, value);
 		Transform body = to.transform;
 		while(body != null && body.GetComponent<Rigidbody2D>() == null){
